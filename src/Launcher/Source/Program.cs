@@ -24,7 +24,7 @@ namespace Launcher
                     string rsPath = Path.Combine(targetDirectory, "RemoteSupport.exe");
                     var startInfo = new ProcessStartInfo();
                     startInfo.WorkingDirectory = targetDirectory;
-                    startInfo.FileName = "RemoteSupport.exe";
+                    startInfo.FileName = rsPath;
                     startInfo.Arguments = String.Join(" ", args);
                     startInfo.UseShellExecute = true; // True to ensure process is started outside any job created by the launching application
 

@@ -8,7 +8,7 @@ namespace RemoteSupport
     {
         private static void Main(string[] args)
         {
-            Console.WriteLine("Remote Support stand-in started in " + Directory.GetCurrentDirectory() + " with arguments: " + String.Join(" ", args));
+            Console.WriteLine("Remote Support stand-in started in " + Directory.GetCurrentDirectory() + " with arguments: [" + String.Join("] [", args) + "]");
         }
     }
 }

@@ -21,9 +21,9 @@ namespace Launcher.Tests
             }
             Directory.CreateDirectory(Path.Combine(rootPath, "versions", "latest"));
 
-            string output = StartLauncher(rootPath, "first second").StandardOutput.ReadToEnd();
+            string output = StartLauncher(rootPath, @"first ""C:\Remote Support\\""").StandardOutput.ReadToEnd();
 
-            Assert.Contains(Path.Combine("versions", "10.0.0.1") + " with arguments: first second", output);
+            Assert.Contains(Path.Combine("versions", "10.0.0.1") + @" with arguments: [first] [C:\Remote Support\]", output);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Common.Client.Helpers;
 
@@ -25,7 +26,7 @@ namespace Launcher
                     var startInfo = new ProcessStartInfo();
                     startInfo.WorkingDirectory = targetDirectory;
                     startInfo.FileName = rsPath;
-                    startInfo.Arguments = String.Join(" ", args);
+                    startInfo.Arguments = String.Join(" ", Array.ConvertAll(args, QuoteArgument));
                     startInfo.UseShellExecute = true; // True to ensure process is started outside any job created by the launching application
 
                     Console.WriteLine("Starting " + rsPath);
@@ -43,6 +44,18 @@ namespace Launcher
             {
                 ShowError(ex.Message);
             }
+        }
+
+        private static string QuoteArgument(string argument)
+        {
+            if (argument.Length > 0 && argument.IndexOfAny(new[] { ' ', '\t', '"' }) < 0)
+            {
+                return argument;
+            }
+
+            // Backslashes are doubled where they come before a quote, as the started program reads them there as escapes
+            string escaped = Regex.Replace(argument, @"(\\*)""", @"$1$1\""");
+            return "\"" + Regex.Replace(escaped, @"(\\+)$", "$1$1") + "\"";
         }
 
         private static void ShowError(string errorMessage)

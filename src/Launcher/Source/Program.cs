@@ -22,14 +22,14 @@ namespace Launcher
                 string targetDirectory;
                 if (PathHelper.TryGetLatestVersionFolder(currentDirectory, out targetDirectory))
                 {
-                    string rsPath = Path.Combine(targetDirectory, "RemoteSupport.exe");
+                    string remoteSupportPath = Path.Combine(targetDirectory, "RemoteSupport.exe");
                     var startInfo = new ProcessStartInfo();
                     startInfo.WorkingDirectory = targetDirectory;
-                    startInfo.FileName = rsPath;
+                    startInfo.FileName = remoteSupportPath;
                     startInfo.Arguments = String.Join(" ", Array.ConvertAll(args, QuoteArgument));
                     startInfo.UseShellExecute = true; // True to ensure process is started outside any job created by the launching application
 
-                    Console.WriteLine("Starting " + rsPath);
+                    Console.WriteLine("Starting " + remoteSupportPath);
                     Process.Start(startInfo).WaitForInputIdle();
                 }
                 else
